@@ -1,0 +1,22 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Simple camera rotation script
+/// </summary>
+public class CFX_Demo_RotateCamera:MonoBehaviour
+{
+	/// <summary>
+	/// Static, so one flag pauses every rotating camera instance at once.
+	/// </summary>
+	public static bool rotating = true;
+	
+	public Transform rotationCenter;
+	public float speed = 30;
+	
+	
+	void Update()
+	{
+		if ( rotating ) transform.RotateAround( rotationCenter.position, Vector3.up, speed * Time.deltaTime );
+	}
+}
