@@ -1,0 +1,7 @@
+public enum ConstraintSpriteType
+{
+	Road,
+	TwoGriders,
+	EggTimerShape,
+	SteelCable
+}
