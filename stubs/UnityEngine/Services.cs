@@ -118,7 +118,7 @@ namespace UnityEngine
 			if (click.HasValue && r.Contains(click.Value)) { click = null; return true; }
 			return false;
 		}
-		public static bool Button(Rect r, string text) { drawn.Add("button \"" + text + "\" at " + r.x + "," + r.y); return Hit(r); }
+		public static bool Button(Rect r, string text) { drawn.Add("button \"" + text + "\" at " + (int)r.x + "," + (int)r.y); return Hit(r); }
 		public static void Label(Rect r, string text) { drawn.Add("label \"" + text + "\""); }
 		public static string TextField(Rect r, string text)
 		{
