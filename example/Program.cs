@@ -18,7 +18,7 @@ public static class Program
 			if (line.Trim().Length == 0) continue;
 			Console.WriteLine("> " + line.Trim());
 			try { GameHost.Execute(line); }
-			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is IndexOutOfRangeException || e is NullReferenceException)
 			{
 				Console.WriteLine("! " + e.Message);
 			}

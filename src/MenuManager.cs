@@ -150,6 +150,7 @@ public class MenuManager : MonoBehaviour
             // menu, anything else to the mode menu.
             if (storeMenu.backTo.Equals("mainMenu"))
             {
+                activeMenu = "worldMenu";
                 mainMenu.Show();
             }
             else
@@ -169,6 +170,7 @@ public class MenuManager : MonoBehaviour
 
     void ShowMainMenu()
     {
+        activeMenu = "worldMenu";
         mainMenu.Show();
     }
 
