@@ -67,6 +67,7 @@ public class MapObject : MonoBehaviour
 		else if (((y1 >= ROAD_HEIGHT && y1 < 192f) || (y2 >= ROAD_HEIGHT && y2 < 192f)) && y1 >= ROAD_HEIGHT && y2 >= ROAD_HEIGHT)
 			prefab = Globals.constraintWithTwoGirders;
 		c.go = Instantiate(prefab) as GameObject;
+		c.go.SetActive(true);
 		c.go.transform.parent = Refs.BridgePartsParent.transform;
 		PlaceConstraint(c);
 		pp1.constraints.Add(c);

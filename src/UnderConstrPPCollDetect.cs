@@ -35,7 +35,10 @@ public class UnderConstrPPCollDetect : MonoBehaviour
 		}
 	}
 
-	void OnDisable()
+	/// <summary>
+	/// The engine sends no exit for a hidden object: contacts are counted afresh each time it shows.
+	/// </summary>
+	void OnEnable()
 	{
 		groundContacts = 0;
 		isUCPPCollidingWithGround = false;
