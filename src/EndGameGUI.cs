@@ -720,6 +720,7 @@ public class EndGameGUI : MonoBehaviour {
 	}
 
 	public void ShowEasyModePopup(){
+		this.gameObject.SetActive(true);
 		this.gameObject.transform.FindChild("parent").gameObject.SetActive(false);
 		EngineUserInteraction.isBuildingAndDestroyingAllowed = false;
 		engineUserInteraction.blockCamera(true);

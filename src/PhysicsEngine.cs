@@ -32,6 +32,24 @@ public class PhysicsEngine : MonoBehaviour
 			pp.vCurrPos = pp.vCurrPos + velocity + gravity * (dt * dt);
 		}
 
+		// The stretch before the beams pull the joints back is the beam's stress.
+		foreach (Constraint c in bridge.constraints)
+		{
+			if (c.broken)
+				continue;
+			float stress = Mathf.Abs((c.pp2.vCurrPos - c.pp1.vCurrPos).magnitude - c.restLength) / c.restLength;
+			if (stress > c.config.maxStretch)
+			{
+				c.broken = true;
+				c.go.SetActive(false);
+				continue;
+			}
+			int index = (int)(stress / c.config.maxStretch * 127);
+			Material[] colours = c.config.type == ConstraintType.SteelCable ? Globals.ropeConstraintMaterials : Globals.constraintMaterials;
+			GameObject stressGO = ChildrenUtil.GetChild(c.go, "stress") ?? c.go;
+			stressGO.renderer.material = colours[index];
+		}
+
 		for (int i = 0; i < iterations; i++)
 		{
 			foreach (Constraint c in bridge.constraints)
@@ -51,22 +69,7 @@ public class PhysicsEngine : MonoBehaviour
 		}
 
 		foreach (Constraint c in bridge.constraints)
-		{
-			if (c.broken)
-				continue;
-			float stress = Mathf.Abs((c.pp2.vCurrPos - c.pp1.vCurrPos).magnitude - c.restLength) / c.restLength;
-			if (stress > c.config.maxStretch)
-			{
-				c.broken = true;
-				c.go.SetActive(false);
-				continue;
-			}
-			int index = (int)(stress / c.config.maxStretch * 127);
-			Material[] colours = c.config.type == ConstraintType.SteelCable ? Globals.ropeConstraintMaterials : Globals.constraintMaterials;
-			GameObject stressGO = ChildrenUtil.GetChild(c.go, "stress") ?? c.go;
-			stressGO.renderer.material = colours[index];
 			bridge.PlaceConstraint(c);
-		}
 
 		foreach (ParticlePoint pp in bridge.particlePoints)
 			pp.go.transform.localPosition = new Vector3(pp.vCurrPos.x, pp.vCurrPos.y, -1f);

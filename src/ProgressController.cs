@@ -20,14 +20,14 @@ public class ProgressController : MonoBehaviour {
 	public int starNumber = 0;
 
 	/// <summary>
-	/// Counts levels 1 to 20 with any stars, read from the key that has no mode suffix.
+	/// Counts levels 1 to 20 with any stars saved in the current mode.
 	/// </summary>
 	public static int GetNumberOfLevelsCompleted()
 	{
 		int nr = 0;
 		for(int i=1;i< 21 ;i++)
 		{
-			if(PlayerPrefsMD5.GetInt("StarsForLevel" + i) > 0)
+			if(GetStarsNumberForLevel(i, GameModeHelper.currentMode) > 0)
 			{
 				nr++;
 			}
