@@ -274,7 +274,8 @@ public class EndGameGUI : MonoBehaviour {
 		PluginManagerFacade.Instance.FailWhileWathchingVideoEvent += this.videoFailEventHandler;
 		coinMenu.GetComponent<CoinsBarMenu>().unlockLevelSuccess += this.nextLevel;
 
-		// The unlock menu starts at zero scale, so it stays invisible until shown.
+		// The unlock menu starts at zero scale, so it stays invisible until shown; showUnlockMenu
+		// restores its scale.
 		this.unlockMenu.transform.localScale = Vector3.zero;
 		// Start positions are stored once: the main panel's position becomes the target the store
 		// slides into, and the store's own position is where it returns.
@@ -924,6 +925,7 @@ public class EndGameGUI : MonoBehaviour {
 		hideIcons();
 		// The banner is hidden while the unlock menu covers the screen and shown again on cancel.
 		PluginManagerFacade.Instance.HideBannerFacade();
+		this.unlockMenu.transform.localScale = Vector3.one;
 		this.unlockMenu.SetActive(true);
 		this.noCoinsLabel.SetActive(false);
 		this.ok.gameObject.SetActive(false);

@@ -56,7 +56,7 @@ namespace UnityEngine
 		internal bool Contains(float x, float y)
 		{
 			Bounds b = Box();
-			return Math.Abs(x - b.center.x) <= b.size.x / 2 && Math.Abs(y - b.center.y) <= b.size.y / 2;
+			return Math.Abs(x - b.center.x) < b.size.x / 2 && Math.Abs(y - b.center.y) < b.size.y / 2;
 		}
 		internal bool Overlaps(Collider o)
 		{

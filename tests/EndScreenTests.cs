@@ -1,0 +1,175 @@
+using UnityEngine;
+using Xunit;
+
+public class EndScreenTests
+{
+	static MapObject Bridge { get { return Game.Find("Bridge").GetComponent<MapObject>(); } }
+	static GameObject Panel { get { return Game.Find("EndScreen/parent"); } }
+
+	/// <summary>Level 1 finished with a 128-cost road (3 stars), or failed in the water; the end screen is up.</summary>
+	static void EndScreen(bool success, params string[] before)
+	{
+		Game.Start("Forest1", before);
+		Bridge.AddConstraint(Bridge.particlePoints[0], Bridge.AddParticlePoint(new Vector2(192, 128)), Refs.MaterialsConfiguration.wood, true);
+		Refs.History.SaveBridge();
+		Game.Do("tap TestButton", success ? "move VehicleForest(Clone) 420 160" : "move VehicleForest(Clone) 192 -50", "wait 1.1");
+	}
+
+	[Fact]
+	public void NextLevelLoadsItOrOpensTheUnlockMenu()
+	{
+		EndScreen(true, "tap NextLevel");
+		Game.Do("tap NextLevel");
+		Assert.Equal("Forest2", Application.loadedLevelName);
+		Assert.Equal(2, ProgressController.currentlyPlayedLevel);
+		Assert.NotEqual("", PlayerPrefsMD5.GetString("Forest1Mode0"));
+		EndScreen(false);
+		Game.Do("tap NextLevel");
+		Assert.Equal("Forest1", Application.loadedLevelName);
+		Assert.False(Panel.activeSelf);
+		Assert.Equal(Vector3.one, Game.Find("unlockMenu").transform.localScale);
+		Assert.True(Game.Find("UnlockForVideo").activeInHierarchy);
+		Assert.True(Game.Logged("[PluginManager] HideBanner"));
+		ProgressController.MarkLevelAsAvailable(2, GameMode.NormalMode);
+		Game.Do("tap UnlockCancel", "tap NextLevel");
+		Assert.Equal("Forest2", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void UnlockMenuBuysOrWatchesOnlyWhenPaid()
+	{
+		EndScreen(false, "wait 0");
+		Game.Do("tap NextLevel", "tap UnlockAll", "tap UnlockAllLevels", "wait 0.1");
+		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_DeluxePack"));
+		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_UnlockAllLevels"));
+		Assert.Equal("Forest1", Application.loadedLevelName);
+		Game.Do("tap UnlockForVideo", "wait 0.1");
+		Assert.True(Game.Find("noCoinsLabel").activeInHierarchy);
+		Assert.False(Game.Find("backButtonBG").activeSelf);
+		Game.Do("tap ok");
+		Assert.True(Game.Find("UnlockAll").activeInHierarchy);
+		Game.Do("tap UnlockCancel");
+		Assert.True(Panel.activeSelf);
+		Assert.False(Game.Find("unlockMenu").activeSelf);
+		Game.Do("wait 1.3");
+		Assert.True(Game.Find("IconsLeft/icon").activeSelf);
+
+		EndScreen(false);
+		PluginManager.TestOnlyPayPurchases();
+		Game.Do("tap NextLevel", "tap UnlockAllLevels", "wait 0.1");
+		Assert.Equal("Forest2", Application.loadedLevelName);
+		Assert.True(ProgressController.IsLevelAvailable(20, GameMode.HardMode));
+
+		EndScreen(false);
+		PluginManager.TestOnlyVideoAnswer("watched");
+		Game.Do("tap NextLevel", "tap UnlockForVideo", "wait 1.2");
+		Assert.Equal("Forest2", Application.loadedLevelName);
+		Assert.True(ProgressController.IsLevelAvailable(2, GameMode.NormalMode));
+		Assert.False(ProgressController.IsLevelAvailable(3, GameMode.NormalMode));
+	}
+
+	[Fact]
+	public void OnceAgainGoesBackToTheBridgeAsBuilt()
+	{
+		EndScreen(true);
+		string built = Bridge.Save();
+		Game.Do("tap Restart");
+		Assert.False(Game.Find("EndScreen").activeSelf);
+		Assert.True(Game.Find("GUI/TestButton").activeSelf);
+		Assert.Equal(built, Bridge.Save());
+		Assert.True(EngineUserInteraction.isBuildingAndDestroyingAllowed);
+		Game.Do("down 500 400", "drag 450 350", "up 450 350");
+		Assert.Equal(new Vector3(242, 210, -500), Camera.main.transform.position);
+		Game.Do("tap TestButton", "move VehicleForest(Clone) 420 160", "wait 1.1");
+		Assert.True(Game.Find("EndScreen/parent/succesLabel").activeInHierarchy);
+		Game.Find("EndScreen").GetComponent<EndGameGUI>().restart();
+		Assert.False(Game.Find("EndScreen").activeSelf);
+		Assert.True(EngineUserInteraction.isUserInteractionEnabled);
+	}
+
+	[Fact]
+	public void MainMenuSavesTheBridgeAndLeaves()
+	{
+		EndScreen(true);
+		Game.Do("tap EndScreen/parent/MainMenu");
+		Assert.Equal("menu", Application.loadedLevelName);
+		Assert.False(EndGameGUI.quitToLevels);
+		Assert.NotEqual("", PlayerPrefsMD5.GetString("Forest1Mode0"));
+	}
+
+	[Fact]
+	public void HintButtonOpensTheHintMenuAndShowsItsBadge()
+	{
+		EndScreen(false);
+		Assert.Equal("1/3", Game.Find("HintButton/ver1/label").GetComponent<exSpriteFont>().text);
+		Assert.NotNull(Game.Find("EndScreen/parent/HintButton").GetComponent<PulseMe>());
+		Game.Do("tap EndScreen/parent/HintButton");
+		Assert.True(Game.Find("GUI/hintMenu").activeSelf);
+		Assert.Equal("end", Refs.GameplayGUI.lastHintScreen);
+		Assert.False(Game.Find("EndScreen").activeSelf);
+		EndScreen(true);
+		Assert.False(Game.Find("HintButton/ver1").activeSelf);
+		Assert.True(Game.Find("HintButton/ver2").activeSelf);
+		Assert.Null(Game.Find("EndScreen/parent/HintButton").GetComponent<PulseMe>());
+	}
+
+	[Fact]
+	public void UpgradeSlidesTheStoreInAndBack()
+	{
+		EndScreen(true);
+		Vector3 panelAt = Panel.transform.position, storeAt = Game.Find("EndScreen/StoreMenu").transform.position;
+		Game.Do("tap Upgrade", "wait 0.6");
+		Assert.Equal(panelAt, Game.Find("EndScreen/StoreMenu").transform.position);
+		Assert.Equal(Vector3.zero, Panel.transform.localScale);
+		Game.Do("tap BackStore", "wait 0.4");
+		Assert.Equal(storeAt, Game.Find("EndScreen/StoreMenu").transform.position);
+		Assert.Equal(Vector3.one, Panel.transform.localScale);
+	}
+
+	[Fact]
+	public void RateButtonFollowsTheParametersAndPaysOnce()
+	{
+		EndScreen(true, "param rateMe_hint_hintAmount 2");
+		PluginManager.StartPluginManager();
+		Game.Do("wait 0.1", "tap Restart", "tap TestButton", "move VehicleForest(Clone) 420 160", "wait 1.1");
+		Assert.Equal("RATE ME - GET 2 FREE HINTS", Game.Find("RateThisApp/ver2/label").GetComponent<exSpriteFont>().text);
+		Game.Do("tap RateThisApp", "popup LATER");
+		Assert.True(Game.Logged("LogEvent RTAFail"));
+		Assert.True(Panel.activeSelf);
+		Game.Do("tap RateThisApp", "tap RateThisApp");
+		Assert.Equal(2, PlayerPrefsMD5.GetInt("coins"));
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("GameRated"));
+		Assert.True(Game.Find("RateThisApp/ver1").activeSelf);
+		Assert.True(Game.Logged("[PluginManager] DisplayAppInStore"));
+		EndScreen(true, "param RTA_BUTTON_DISABLE TRUE", "load Forest1");
+		Assert.False(Game.Find("RateThisApp").activeSelf);
+	}
+
+	[Fact]
+	public void ShareAddsTheStoreLinkOnlyWithAnAppId()
+	{
+		EndScreen(true);
+		Game.Do("tap Share", "param appId some.app", "tap Share");
+		Assert.True(Game.Logged("OpenSharePanel \"I'm A Great Bridge Constructor! \" [I'm Great Bridge Constructor! ]"));
+		Assert.True(Game.Logged("OpenSharePanel \"I'm A Great Bridge Constructor! \" [I'm Great Bridge Constructor!  | https://"));
+	}
+
+	[Fact]
+	public void ModeOffersBuyTheModeOrFallBackToTheirScreen()
+	{
+		EndScreen(true, "param successCounter 0");
+		Assert.True(Game.Find("hardModePopup").activeInHierarchy);
+		Game.Do("tap hardModeBuy", "wait 0.1");
+		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_HardMode"));
+		Game.Do("tap hardModeCancel", "wait 0.1");
+		Assert.True(Game.Find("succesLabel").activeInHierarchy);
+		PluginManager.TestOnlyPayPurchases();
+		Game.Do("tap Restart", "tap TestButton", "move VehicleForest(Clone) 420 160", "wait 1.1", "tap hardModeBuy", "wait 0.1");
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("hardModeUnlocked"));
+		Assert.True(ProgressController.IsLevelAvailable(10, GameMode.HardMode));
+		EndScreen(false, "param failCounter 0");
+		Assert.True(Game.Find("easyModePopup").activeInHierarchy);
+		Game.Do("tap easyModeCancel");
+		Assert.True(Game.Find("failLabel").activeInHierarchy);
+	}
+}
