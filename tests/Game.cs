@@ -11,7 +11,14 @@ static class Game
 	public static void Start(string scene, params string[] commands)
 	{
 		EngineHost.Output = TextWriter.Null;
-		GameHost.Start(scene);
+		int level = LevelNameHelper.GetLevelNumber(scene);
+		GameHost.Start(level > 1 ? "Forest1" : scene);
+		if (level > 1)
+		{
+			// Opened as a finish of the level before it opens it.
+			ProgressController.MarkLevelAsAvailable(level, GameMode.NormalMode);
+			Do("load " + scene);
+		}
 		Do(commands);
 	}
 

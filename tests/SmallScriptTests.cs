@@ -58,6 +58,8 @@ public class SmallScriptTests
 		Assert.True(music.isPlaying);
 		Assert.Equal("menu", music.clip.name);
 		Assert.Equal(0.7f, music.volume);
+		foreach (int level in new[] { 8, 9, 13 })
+			ProgressController.MarkLevelAsAvailable(level, GameMode.NormalMode);
 		Game.Do("load Snow2");
 		Assert.Equal("winter", music.clip.name);
 		Assert.Equal(1f, music.volume);
