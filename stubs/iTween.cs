@@ -5,7 +5,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	string kind;
-	bool local, begun;
+	bool local, begun, relative;
 	Vector3 from, to, by;
 	float alpha, alphaFrom, duration, elapsed;
 
@@ -18,8 +18,7 @@ public class iTween : MonoBehaviour
 
 	static iTween Add(GameObject target, string kind, float time)
 	{
-		foreach (iTween old in target.GetComponentsInChildren<iTween>(true))
-			if (old.gameObject == target)
+		foreach (iTween old in target.GetComponents<iTween>())
 			if (old.kind == kind) Destroy(old);
 		iTween tw = target.AddComponent<iTween>();
 		tw.kind = kind;
@@ -34,7 +33,7 @@ public class iTween : MonoBehaviour
 		tw.to = (Vector3)args["position"];
 		tw.local = args.ContainsKey("islocal") && (bool)args["islocal"];
 	}
-	public static void MoveBy(GameObject target, Vector3 amount, float time) { iTween tw = Add(target, "move", time); tw.by = amount; tw.local = true; tw.kind = "move"; tw.to = new Vector3(float.NaN, 0, 0); }
+	public static void MoveBy(GameObject target, Vector3 amount, float time) { iTween tw = Add(target, "move", time); tw.by = amount; tw.local = true; tw.relative = true; }
 	public static void ScaleTo(GameObject target, Vector3 scale, float time) { Add(target, "scale", time).to = scale; }
 	public static void ScaleFrom(GameObject target, Vector3 scale, float time)
 	{
@@ -50,7 +49,7 @@ public class iTween : MonoBehaviour
 		{
 			begun = true;
 			from = kind == "scale" ? transform.localScale : local ? transform.localPosition : transform.position;
-			if (float.IsNaN(to.x)) to = from + by;
+			if (relative) to = from + by;
 			if (kind == "fade" && renderer != null) alphaFrom = renderer.material.color.a;
 		}
 		elapsed += Time.deltaTime;

@@ -57,12 +57,14 @@ namespace UnityEngine
 					if (b.destroyed) continue;
 					bool live = g.inScene && g.activeInHierarchy;
 					if (live && !b.awoken) { b.awoken = true; Call(b, "Awake"); }
-					bool on = live && b.enabled && !b.destroyed && g.inScene && g.activeInHierarchy;
+					// Awake may have changed the object's state.
+					live = g.inScene && g.activeInHierarchy;
+					bool on = live && b.enabled && !b.destroyed;
 					if (on && !b.onEnabled) { b.onEnabled = true; Call(b, "OnEnable"); }
 					else if (!on && b.onEnabled)
 					{
 						b.onEnabled = false;
-						if (!g.activeInHierarchy || !g.inScene) StopRoutines(b);
+						if (!live) StopRoutines(b);
 						Call(b, "OnDisable");
 					}
 				}
