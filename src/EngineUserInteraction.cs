@@ -519,6 +519,7 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
 			if (isCreatingConstraint==true)
 			{
                     isCreatingConstraint=false;
+                    moved = false;
                     underConstructionPP.SetActive(false);
                     zoomCameraFrame.SetActiveRecursively(false);
                     underConstructionConstraint.SetActiveRecursively(false);

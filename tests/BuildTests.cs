@@ -6,7 +6,7 @@ public class BuildTests
 {
 	// Level layout: the camera shows world (x, y) at screen (x + 208, y + 80); a release is read 85
 	// pixels above the finger (0.9 cm at 240 dpi).
-	static string[] Beam(float x1, float y1, float x2, float y2)
+	internal static string[] Beam(float x1, float y1, float x2, float y2)
 	{
 		return new[] { "down " + (x1 + 208) + " " + (y1 + 80), "drag " + (x2 + 208) + " " + (y2 - 5), "up " + (x2 + 208) + " " + (y2 - 5), "wait 0.3" };
 	}
@@ -133,7 +133,7 @@ public class BuildTests
 		Game.Do(Drag(64, 128, 192, 128));
 		Game.Do("touch 100 100 200 100");
 		Assert.False(Preview.Constraint.activeSelf);
-		Game.Do("touch 50 100 250 100", "touchend", "up 400 123", "wait 0.3");
+		Game.Do("touch 50 100 250 100", "touchend", "up 400 123", "wait 0.3", "down 272 208", "up 272 208", "wait 0.3");
 		Assert.Equal(-400, Camera.main.transform.position.z);
 		Assert.Empty(Bridge.constraints);
 		Game.Do("down 500 400", "drag 503 400");
@@ -146,21 +146,48 @@ public class BuildTests
 	}
 
 	[Fact]
-	public void UndoStepsBackAndClearAllKeepsTheAnchors()
+	public void UndoButtonStepsBackAndClearAllKeepsTheAnchors()
 	{
 		Game.Start("Forest1");
 		Game.Do(Beam(64, 128, 192, 128));
 		Game.Do(Beam(192, 128, 320, 128));
-		Game.Do("send Main Camera Undo");
+		Game.Do("tap UndoButton");
 		Assert.Single(Bridge.constraints);
 		string built = Bridge.Save();
 		Game.Do("tap TestButton", "wait 0.5", "tap TestButton");
 		Assert.Equal(built, Bridge.Save());
-		Game.Do("send Main Camera RemoveAllConstraints");
+		Game.Do("tap ClearAllButton");
 		Assert.Empty(Bridge.constraints);
 		Assert.Equal(4, Bridge.particlePoints.Count);
-		Game.Do("send Main Camera Undo");
+		Game.Do("tap UndoButton");
 		Assert.Equal(built, Bridge.Save());
+	}
+
+	[Fact]
+	public void LevelButtonsPickTheMaterialAndShowGridHelpHintAndMenu()
+	{
+		Game.Start("Forest1", "tap MaterialButton");
+		Assert.Equal(ConstraintType.Steel, Refs.GameplayGUI.activeConstrainType);
+		Assert.Equal("STEEL", Game.Find("MaterialButton/label").GetComponent<TextMesh>().text);
+		Game.Do("tap MaterialButton", "tap MaterialButton");
+		Assert.Equal(ConstraintType.Wood, Refs.GameplayGUI.activeConstrainType);
+		Assert.False(Game.Find("myGrid").activeSelf);
+		Game.Do("tap GridButton", "load Forest1");
+		Assert.True(Game.Find("myGrid").activeSelf);
+		Game.Do("tap GridButton");
+		Assert.Equal(0, PlayerPrefsMD5.GetInt("gridState"));
+		Assert.False(Game.Find("HelpTexts").activeSelf);
+		Game.Do("tap HelpButton");
+		Assert.Equal(new Vector3(-280, 130, 0), Game.Find("helpTexts/grid").transform.localPosition);
+		Game.Do("tap HelpButton", "tap HintButton");
+		Assert.False(Game.Find("HelpTexts").activeSelf);
+		Assert.True(Game.Find("GUI/hintMenu").activeSelf);
+		Game.Do("tap GUI/hintMenu/back");
+		Assert.False(Game.Find("GUI/hintMenu").activeSelf);
+		Assert.True(Game.Find("GUI/TestButton").activeSelf);
+		Assert.False(Game.Find("EndScreen/parent").activeInHierarchy);
+		Game.Do("tap ModeButton", "tap MainMenuButton");
+		Assert.Equal("menu", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -23,6 +23,8 @@ public class EndScreenTests
 		Assert.Equal("Forest2", Application.loadedLevelName);
 		Assert.Equal(2, ProgressController.currentlyPlayedLevel);
 		Assert.NotEqual("", PlayerPrefsMD5.GetString("Forest1Mode0"));
+		Game.Do(BuildTests.Beam(64, 128, 192, 128));
+		Assert.Equal(128, Bridge.cost);
 		EndScreen(false);
 		Game.Do("tap NextLevel");
 		Assert.Equal("Forest1", Application.loadedLevelName);
@@ -107,6 +109,8 @@ public class EndScreenTests
 		Assert.True(Game.Find("GUI/hintMenu").activeSelf);
 		Assert.Equal("end", Refs.GameplayGUI.lastHintScreen);
 		Assert.False(Game.Find("EndScreen").activeSelf);
+		Game.Do("tap GUI/hintMenu/back");
+		Assert.True(Game.Find("EndScreen/parent/failLabel").activeInHierarchy);
 		EndScreen(true);
 		Assert.False(Game.Find("HintButton/ver1").activeSelf);
 		Assert.True(Game.Find("HintButton/ver2").activeSelf);

@@ -109,6 +109,9 @@ public class RunTests
 		Assert.True(Game.Find("GUI/hintMenu").activeSelf);
 		Assert.False(Game.Find("EndScreen/parent").activeSelf);
 		Assert.Equal(1, HintHelper.IsHintAvailable(3, HintHelper.EXTREME_SOLUTION_SUFIX, GameMode.NormalMode));
+		Game.Do("tap GUI/hintMenu/back", "wait 0.6");
+		Assert.True(Game.Find("EndScreen/parent/succesLabel").activeInHierarchy);
+		Assert.True(Game.Find("EndScreen/parent/sstar1").activeSelf);
 	}
 
 	[Fact]
@@ -140,9 +143,33 @@ public class RunTests
 		Assert.True(Game.Logged("[PluginManager] ShowAdIfPossible"));
 		Game.Do("tap Restart", "tap TestButton", "move VehicleForest(Clone) 192 -50");
 		Assert.True(Game.Find("EndScreen/easyModePopup").activeInHierarchy);
+		Assert.False(Game.Find("GUI/TestButton").activeSelf);
 		Assert.Equal(0, PlayerPrefsMD5.GetInt("failCounter"));
 		FinishWithCost("Forest1", 128, "param failCounter none", "tap Restart");
 		Game.Do("tap TestButton", "move VehicleForest(Clone) 192 -50");
+		Assert.True(Game.Find("EndScreen/parent/failLabel").activeInHierarchy);
+	}
+
+	[Fact]
+	public void VehicleIsCarriedOnlyByTheBanksAndUnbrokenBeams()
+	{
+		Game.Start("Forest1");
+		ParticlePoint middle = Bridge.AddParticlePoint(new Vector2(192, 128));
+		Bridge.AddConstraint(Bridge.particlePoints[0], middle, Refs.MaterialsConfiguration.wood, true);
+		Bridge.AddConstraint(middle, Bridge.particlePoints[2], Refs.MaterialsConfiguration.wood, true);
+		Bridge.AddConstraint(Bridge.particlePoints[0], Bridge.AddParticlePoint(new Vector2(160, 192)), Refs.MaterialsConfiguration.wood, false);
+		Game.Do("tap TestButton", "wait 1.5");
+		Transform vehicle = Game.Find("VehicleForest(Clone)").transform;
+		Assert.True(middle.vCurrPos.y < 128);
+		Assert.Equal(128 + (middle.vCurrPos.y - 128) * (vehicle.position.x - 64) / (middle.vCurrPos.x - 64), vehicle.position.y, 1);
+		Game.Do("wait 3");
+		Assert.True(Game.Find("EndScreen/parent/succesLabel").activeInHierarchy);
+		Game.Start("Forest1");
+		Bridge.AddConstraint(Bridge.particlePoints[0], Bridge.AddParticlePoint(new Vector2(160, 128)), Refs.MaterialsConfiguration.wood, true);
+		Bridge.AddConstraint(Bridge.AddParticlePoint(new Vector2(224, 128)), Bridge.particlePoints[2], Refs.MaterialsConfiguration.wood, true);
+		Game.Do("tap TestButton", "wait 2.5");
+		Assert.True(Game.Find("EndScreen/parent/failLabel").activeInHierarchy);
+		Game.Start("Forest1", "tap TestButton", "wait 2");
 		Assert.True(Game.Find("EndScreen/parent/failLabel").activeInHierarchy);
 	}
 
