@@ -178,7 +178,8 @@ public class BuildTests
 		Assert.Equal(0, PlayerPrefsMD5.GetInt("gridState"));
 		Assert.False(Game.Find("HelpTexts").activeSelf);
 		Game.Do("tap HelpButton");
-		Assert.Equal(new Vector3(-280, 130, 0), Game.Find("helpTexts/grid").transform.localPosition);
+		Assert.Equal(new Vector3(-460, 240, 0), Game.Find("helpTexts/clearAll").transform.localPosition);
+		Assert.Equal(new Vector3(-280, 86, 0), Game.Find("helpTexts/help").transform.localPosition);
 		Game.Do("tap HelpButton", "tap HintButton");
 		Assert.False(Game.Find("HelpTexts").activeSelf);
 		Assert.True(Game.Find("GUI/hintMenu").activeSelf);

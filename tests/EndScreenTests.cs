@@ -118,13 +118,16 @@ public class EndScreenTests
 	}
 
 	[Fact]
-	public void UpgradeSlidesTheStoreInAndBack()
+	public void UpgradeSlidesTheStoreInAndBuysThere()
 	{
 		EndScreen(true);
 		Vector3 panelAt = Panel.transform.position, storeAt = Game.Find("EndScreen/StoreMenu").transform.position;
 		Game.Do("tap Upgrade", "wait 0.6");
 		Assert.Equal(panelAt, Game.Find("EndScreen/StoreMenu").transform.position);
 		Assert.Equal(Vector3.zero, Panel.transform.localScale);
+		PluginManager.TestOnlyPayPurchases();
+		Game.Do("tap EndScreen/StoreMenu/unlockAllLevelsButton", "wait 0.1");
+		Assert.True(ProgressController.IsLevelAvailable(24, GameMode.NormalMode));
 		Game.Do("tap BackStore", "wait 0.4");
 		Assert.Equal(storeAt, Game.Find("EndScreen/StoreMenu").transform.position);
 		Assert.Equal(Vector3.one, Panel.transform.localScale);

@@ -52,6 +52,12 @@ public class MenuTests
 		Assert.Equal(new Vector3(-270, 20, 0), Game.Find("world1").transform.position);
 		Game.Do("tap storeButton", "wait 0.6");
 		Assert.Equal(Vector3.zero, Game.Find("StoreMenu").transform.position);
+		Game.Do("tap deluxePackButton", "wait 0.1");
+		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_DeluxePack"));
+		Assert.False(ProgressController.IsLevelAvailable(2, GameMode.NormalMode));
+		PluginManager.TestOnlyPayPurchases();
+		Game.Do("tap hardModeButton", "wait 0.1");
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("hardModeUnlocked"));
 		Game.Do("tap storeBackButton", "wait 0.6");
 		Assert.Equal(new Vector3(0, -3000, 0), Game.Find("StoreMenu").transform.position);
 		Game.Do("key Escape");
@@ -86,6 +92,8 @@ public class MenuTests
 		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Equal(Vector3.zero, Game.Find("LevelSelect").transform.position);
 		Assert.Equal(new Vector3(-270, -280, 0), Game.Find("world1").transform.position);
+		Game.Do("tap levelBackButton", "wait 0.7", "tap modeBackButton", "wait 1.2");
+		Assert.Equal(new Vector3(-270, 20, 0), Game.Find("world1").transform.position);
 	}
 
 	[Fact]

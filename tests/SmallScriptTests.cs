@@ -51,7 +51,7 @@ public class SmallScriptTests
 	}
 
 	[Fact]
-	public void MusicFollowsTheSceneAndStopsForVideos()
+	public void MusicFollowsTheSceneStopsForVideosAndSwitchesOffInOptions()
 	{
 		Game.Start("menu");
 		AudioSource music = Game.Find("AtlassManager").GetComponent<AudioSource>();
@@ -74,10 +74,15 @@ public class SmallScriptTests
 		Assert.False(music.isPlaying);
 		Game.Do("wait 1");
 		Assert.True(music.isPlaying);
-		Game.Start("PMSSTest");
-		PlayerPrefs.SetInt("isMusicDisabled", 1);
-		Game.Do("load menu", "wait 0.05");
-		Assert.False(Game.Find("AtlassManager").GetComponent<AudioSource>().isPlaying);
+		Game.Do("load menu");
+		Assert.Single(EngineHost.Objects(), g => g.GetComponent<Music>() != null);
+		Assert.Equal("menu", music.clip.name);
+		Game.Do("wait 1.2", "tap optionsButton", "wait 0.6", "tap musicButton");
+		Assert.False(music.isPlaying);
+		Game.Do("load menu", "wait 1.2");
+		Assert.False(music.isPlaying);
+		Game.Do("tap optionsButton", "wait 0.6", "tap musicButton");
+		Assert.True(music.isPlaying);
 	}
 
 	[Fact]
@@ -156,18 +161,16 @@ public class SmallScriptTests
 		HUDFPS bare = new GameObject("bare").AddComponent<HUDFPS>();
 		Game.Do("wait 0.05");
 		Assert.False(bare.enabled);
-		Game.Do("send HelpTexts ArrangeTexts");
-		Assert.Equal(new Vector3(-460, 240, 0), Game.Find("helpTexts/clearAll").transform.localPosition);
-		Assert.Equal(new Vector3(-280, 86, 0), Game.Find("helpTexts/help").transform.localPosition);
 		Assert.Equal(129, Globals.constraintMaterials.Length);
 		Assert.Equal(new Color(0, 2, 0, 1).ToString(), Globals.constraintMaterials[0].color.ToString());
 		Assert.Equal(new Color(1, 1, 0, 1).ToString(), Globals.ropeConstraintMaterials[64].color.ToString());
 		Assert.Equal(new Color(0.403f, 0.176f, 0).ToString(), Globals.constraintMaterials[128].color.ToString());
 		Assert.Null(Globals.ropeConstraintMaterials[128]);
 
+		// The kept object checked the device once, at start; a copy started on a low-end phone.
 		PluginManager.SetDeviceType(PMDeviceType.LowEndPhone);
-		Game.Do("load menu", "wait 0.05", "load Forest1");
-		AtlassManager atlass = Game.Find("AtlassManager").GetComponent<AtlassManager>();
+		AtlassManager atlass = ((GameObject)Object.Instantiate(Game.Find("AtlassManager"))).GetComponent<AtlassManager>();
+		Game.Do("wait 0.05");
 		Assert.True((bool)typeof(AtlassManager).GetField("isLowPerformanceDevice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(atlass));
 	}
 
