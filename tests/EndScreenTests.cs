@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -157,26 +158,10 @@ public class EndScreenTests
 	{
 		EndScreen(true);
 		Game.Do("tap Share", "param appId some.app", "tap Share");
-		Assert.True(Game.Logged("OpenSharePanel \"I'm A Great Bridge Constructor! \" [I'm Great Bridge Constructor! ]"));
-		Assert.True(Game.Logged("OpenSharePanel \"I'm A Great Bridge Constructor! \" [I'm Great Bridge Constructor!  | https://"));
-	}
-
-	[Fact]
-	public void ModeOffersBuyTheModeOrFallBackToTheirScreen()
-	{
-		EndScreen(true, "param successCounter 0");
-		Assert.True(Game.Find("hardModePopup").activeInHierarchy);
-		Game.Do("tap hardModeBuy", "wait 0.1");
-		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_HardMode"));
-		Game.Do("tap hardModeCancel", "wait 0.1");
-		Assert.True(Game.Find("succesLabel").activeInHierarchy);
-		PluginManager.TestOnlyPayPurchases();
-		Game.Do("tap Restart", "tap TestButton", "move VehicleForest(Clone) 420 160", "wait 1.1", "tap hardModeBuy", "wait 0.1");
-		Assert.Equal(1, PlayerPrefsMD5.GetInt("hardModeUnlocked"));
-		Assert.True(ProgressController.IsLevelAvailable(10, GameMode.HardMode));
-		EndScreen(false, "param failCounter 0");
-		Assert.True(Game.Find("easyModePopup").activeInHierarchy);
-		Game.Do("tap easyModeCancel");
-		Assert.True(Game.Find("failLabel").activeInHierarchy);
+		// The same text both times; the store link is added beside it only with an appId.
+		List<string> shares = EngineHost.Log.FindAll(l => l.Contains("OpenSharePanel"));
+		Assert.Equal(2, shares.Count);
+		Assert.DoesNotContain(" | ", shares[0]);
+		Assert.StartsWith(shares[0].TrimEnd(']') + " | https://", shares[1]);
 	}
 }

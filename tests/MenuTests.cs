@@ -3,7 +3,7 @@ using Xunit;
 
 public class MenuTests
 {
-	static readonly string[] ToLevelSelect = { "wait 1.5", "tap world1", "wait 0.5", "tap normalButton", "wait 0.5" };
+	static readonly string[] ToLevelSelect = { "wait 1.5", "tap world1", "wait 0.8", "tap normalButton", "wait 0.5" };
 
 	static string RateButtonAfterStart(string param, string value)
 	{

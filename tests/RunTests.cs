@@ -115,11 +115,19 @@ public class RunTests
 	}
 
 	[Fact]
-	public void HardModeOfferFollowsTheSuccessCounter()
+	public void HardModeOfferFollowsTheSuccessCounterAndBuysTheMode()
 	{
 		FinishWithCost("Forest1", 128, "param successCounter 0", "wait 1.1");
 		Assert.True(Game.Find("EndScreen/hardModePopup").activeInHierarchy);
 		Assert.False(Game.Find("EndScreen/parent").activeSelf);
+		Game.Do("tap hardModeBuy", "wait 0.1");
+		Assert.True(Game.Logged("LogEvent PurchaseFailed_INAPP_HardMode"));
+		Game.Do("tap hardModeCancel", "wait 0.1");
+		Assert.True(Game.Find("succesLabel").activeInHierarchy);
+		PluginManager.TestOnlyPayPurchases();
+		Game.Do("tap Restart", "tap TestButton", "move VehicleForest(Clone) 420 160", "wait 1.1", "tap hardModeBuy", "wait 0.1");
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("hardModeUnlocked"));
+		Assert.True(ProgressController.IsLevelAvailable(10, GameMode.HardMode));
 		FinishWithCost("Forest1", 128, "param successCounter 2", "wait 1.1");
 		Assert.True(Game.Find("EndScreen/parent/succesLabel").activeInHierarchy);
 		Assert.Equal(1, PlayerPrefsMD5.GetInt("successCounter"));
@@ -145,6 +153,8 @@ public class RunTests
 		Assert.True(Game.Find("EndScreen/easyModePopup").activeInHierarchy);
 		Assert.False(Game.Find("GUI/TestButton").activeSelf);
 		Assert.Equal(0, PlayerPrefsMD5.GetInt("failCounter"));
+		Game.Do("tap easyModeCancel");
+		Assert.True(Game.Find("failLabel").activeInHierarchy);
 		FinishWithCost("Forest1", 128, "param failCounter none", "tap Restart");
 		Game.Do("tap TestButton", "move VehicleForest(Clone) 192 -50");
 		Assert.True(Game.Find("EndScreen/parent/failLabel").activeInHierarchy);

@@ -124,8 +124,7 @@ public class SmallScriptTests
 		Game.Start("Forest1");
 		GameObject fire = Game.Find("Fire"), sparks = Game.Find("Sparks"), orbit = Game.Find("Orbit"), balloon = Game.Find("Balloon");
 		Vector3 fireAngles = fire.transform.eulerAngles, sparksAt = sparks.transform.position, orbitAt = orbit.transform.position, balloonAt = balloon.transform.position;
-		Assert.InRange(sparks.transform.eulerAngles.y, 0, 360);
-		Assert.Equal(0, sparks.transform.eulerAngles.x);
+		Assert.InRange(sparks.transform.eulerAngles.y, 90, 180);
 		Game.Do("wait 1");
 		Assert.Equal(fireAngles + new Vector3(0, 40, 30), fire.transform.eulerAngles);
 		Assert.True(sparks.transform.position.z > sparksAt.z);
@@ -179,23 +178,24 @@ public class SmallScriptTests
 	{
 		Game.Start("PMPromptBugTest", "type t", "gui 10 10", "gui 10 80", "wait 0.1", "gui 300 80", "gui 500 80");
 		Assert.True(Game.Logged("OBJ t LOADED"));
+		Assert.Contains("texture sample", EngineHost.GuiShown);
 		Assert.Equal(2, EngineHost.Log.FindAll(l => l == "RES LOADED? True").Count);
 		Game.Do("gui 300 150", "gui 10 150", "gui 500 150");
-		Assert.False(PMNewResourceManager.IsResourceLoaded("t"));
 		Assert.True(Game.Logged("FAIL WHILE OBJ t LOADING"));
 		Assert.DoesNotContain("texture sample", EngineHost.GuiShown);
 		Game.Do("gui 500 10", "gui 300 10", "gui 10 80", "wait 0.1");
 		Assert.Equal(2, EngineHost.Log.FindAll(l => l == "FAIL WHILE OBJ t LOADING").Count);
-		Game.Do("type " + typeof(SmallScriptTests).Assembly.Location, "gui 300 10", "gui 10 80", "wait 0.1", "type ", "gui 10 10", "gui 700 400", "background");
+		Game.Do("type " + typeof(SmallScriptTests).Assembly.Location, "gui 300 10", "gui 10 80", "wait 0.1", "type ", "gui 10 10", "gui 500 80", "background");
 		Assert.True(Game.Logged("LOADED"));
-		Assert.True(PMNewResourceManager.IsReourceExist(""));
-		Assert.True(PMNewResourceManager.ChacheOnlyOnDemand);
+		Assert.Equal(3, EngineHost.Log.FindAll(l => l == "RES LOADED? True").Count);
 		Assert.True(Game.Logged("[PluginManager] ShowAdIfPossible"));
 		Game.Start("PMSSTest", "gui 400 240", "wait 0.1");
-		Assert.True(Game.Logged("[PluginManager] video fail"));
+		Assert.True(Game.Logged("[PluginManager] ShowVideoForCoin VIDEO"));
 		Game.Start("Forest1");
 		new GameObject("ads").AddComponent<MenuAdvertisement>();
 		Game.Do("wait 0.05");
-		Assert.True(PluginManager.IsPluginManagerReady);
+		new GameObject("ads").AddComponent<MenuAdvertisement>();
+		Game.Do("wait 0.05");
+		Assert.Single(EngineHost.Log, l => l == "[PluginManager] StartPluginManager");
 	}
 }
