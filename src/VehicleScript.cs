@@ -11,11 +11,20 @@ public class VehicleScript : MonoBehaviour
 
 	private bool driving = false;
 	private float bankHeight;
+	private float leftBank = float.MaxValue, rightBank = float.MinValue;
 
+	/// <summary>
+	/// The banks lie beyond the level's outermost anchors, at the height the run starts.
+	/// </summary>
 	public void StartSimulation()
 	{
 		driving = true;
 		bankHeight = transform.position.y;
+		foreach (Vector2 anchor in Globals.engine.bridge.anchors)
+		{
+			leftBank = Mathf.Min(leftBank, anchor.x);
+			rightBank = Mathf.Max(rightBank, anchor.x);
+		}
 	}
 
 	void FixedUpdate()
@@ -33,24 +42,15 @@ public class VehicleScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The highest support at x no higher than top: the banks (beyond the outermost anchors, at the
-	/// height the run started) or an unbroken beam, at its height between its joints as they move.
+	/// The highest support at x no higher than top: the banks or an unbroken beam, at its height
+	/// between its joints as they move.
 	/// </summary>
 	float GroundUnder(float x, float top)
 	{
-		MapObject bridge = Globals.engine.bridge;
-		float ground = float.MinValue, left = float.MaxValue, right = float.MinValue;
-		foreach (ParticlePoint pp in bridge.particlePoints)
-		{
-			if (pp.isAnchor)
-			{
-				left = Mathf.Min(left, pp.vOriginalPos.x);
-				right = Mathf.Max(right, pp.vOriginalPos.x);
-			}
-		}
-		if ((x <= left || x >= right) && bankHeight <= top)
+		float ground = float.MinValue;
+		if ((x <= leftBank || x >= rightBank) && bankHeight <= top)
 			ground = bankHeight;
-		foreach (Constraint c in bridge.constraints)
+		foreach (Constraint c in Globals.engine.bridge.constraints)
 		{
 			Vector2 a = c.pp1.vCurrPos, b = c.pp2.vCurrPos;
 			if (c.broken || a.x == b.x || x < Mathf.Min(a.x, b.x) || x > Mathf.Max(a.x, b.x))
