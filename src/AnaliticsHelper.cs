@@ -274,7 +274,6 @@ public class AnaliticsHelper : MonoBehaviour {
 		if (NumberOfLaunches == 0) {
 			NumberOfLaunches = 1;
 			ReportEvent  ("Install");
-			ReportEvent ("GameStarted");
 
 			Dictionary<string, string> dict = new Dictionary<string, string>();
 			dict.Add("number of times", NumberOfLaunches.ToString());

@@ -90,6 +90,7 @@ public class ButtonObserver : MonoBehaviour {
 					if(bs != null) {
 						bs.OnTouchUpOutside();
 					}
+					objectTappedOnMouseDown = null;
 			     }
 			}	
 			else {

@@ -240,9 +240,9 @@ public class EndGameGUI : MonoBehaviour {
 				PluginManagerFacade.Instance.ShowRateThisApp();
 			}
 			else{
-				// Convert.ToUInt32 throws FormatException on an empty or non-numeric value and
-				// OverflowException on a negative one; nothing here catches either.
-				uint ammountOfHints = System.Convert.ToUInt32(PluginManager.GetRemoteParameter("rateMe_hint_hintAmount"));
+				// An empty, non-numeric or negative value pays no hints.
+				uint ammountOfHints;
+				uint.TryParse(PluginManager.GetRemoteParameter("rateMe_hint_hintAmount"), out ammountOfHints);
 				// The hint reward is paid only for the first rating; GameRated is set to 1
 				// afterwards, so repeated taps pay nothing more.
 				if(PlayerPrefsMD5.GetInt("GameRated") == 0) {

@@ -291,7 +291,7 @@ public class EngineUserInteraction: MonoBehaviour
 		}
 		
 		
-        if (!isUserInteractionEnabled) return;
+        if (!isUserInteractionEnabled) { doubleClick = false; return; }
 		
 		
 		// Keeps a sliding window of at most lastTouchFilterSize samples (3 by default), each

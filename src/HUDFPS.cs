@@ -42,7 +42,7 @@ public class HUDFPS : MonoBehaviour
              float fps = accum/frames;
              string format = System.String.Format("{0:F2} FPS", fps);
              guiText.text = format;
-             if (fps < 30f)
+             if (fps < 30f && fps >= 10f)
              {
                  guiText.material.color = Color.cyan;
              }
@@ -59,6 +59,5 @@ public class HUDFPS : MonoBehaviour
              accum = 0.0f;
              frames = 0;
          }
-         guiText.material.color = Color.red;
      }
 }

@@ -234,9 +234,10 @@ public class MainMenu : MonoBehaviour {
                 if ( PluginManagerFacade.Instance.CanShowRTA() ) {
                     PluginManagerFacade.Instance.ShowRateThisApp();
                 } else {
-                    // Convert.ToUInt32 throws on a non-numeric or negative value; SetRateButton
-                    // only rules out "0" and empty before showing this button.
-                    uint amount = Convert.ToUInt32( PluginManager.GetRemoteParameter( "rateMe_hint_hintAmount" ) ); ;
+                    // A non-numeric or negative value pays no hints; SetRateButton only rules out
+                    // "0" and empty before showing this button.
+                    uint amount;
+                    uint.TryParse( PluginManager.GetRemoteParameter( "rateMe_hint_hintAmount" ), out amount );
                     CoinsManager.Instance.IncreaseNumberOfCoins( amount );
                     rateButton_v1.SetActive( false );
                     rateButton_v2.SetActive( true );

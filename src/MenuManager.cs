@@ -140,6 +140,7 @@ public class MenuManager : MonoBehaviour
             }
 
             Invoke("ShowModeMenu", 0.2f);
+            activeMenu = "modeMenu";
 
         };
 
@@ -155,6 +156,7 @@ public class MenuManager : MonoBehaviour
             }
             else
             {
+                activeMenu = "modeMenu";
                 modeMenuScreen.Show();
             }
         };

@@ -73,7 +73,7 @@ public class MsgBox : MonoBehaviour {
 		}
 		
 		// A box opened over another is pushed 1000 units along z. Hide pulls the new top box back
-		// by the same amount.
+		// by the same amount when the box it closes stood in front of it.
 		if (msgBoxesStack.Count > 0)
 		{
 			msgBox.gameObject.transform.localPosition += new Vector3(0, 0, 1000);
@@ -165,13 +165,14 @@ public class MsgBox : MonoBehaviour {
 		if (Globals.engine != null && Globals.engine.engineUserInteractions != null)
 		{
 			EngineUserInteraction.isUserInteractionEnabled = true;
+			EngineUserInteraction.isBuildingAndDestroyingAllowed = true;
 		}
 
 		// Removes this box first, so the box now on top can be brought back to the front before
-		// this one is destroyed.
+		// this one is destroyed; it comes back only if it was pushed behind this one.
 		msgBoxesStack.Remove(this);
 
-		if (msgBoxesStack.Count > 0)
+		if (msgBoxesStack.Count > 0 && msgBoxesStack[msgBoxesStack.Count - 1].transform.localPosition.z > transform.localPosition.z)
 		{
 			MsgBox msgBox = msgBoxesStack[msgBoxesStack.Count - 1];
 			msgBox.gameObject.transform.localPosition -= new Vector3(0, 0, 1000);

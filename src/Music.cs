@@ -93,8 +93,11 @@ public class Music : MonoBehaviour
                 previousStage = levelStage;
             }
 
-            gameObject.audio.volume = 1f;
-            gameObject.audio.Play();
+            if (PlayerPrefs.GetInt("isMusicDisabled") == 0)
+            {
+                gameObject.audio.volume = 1f;
+                gameObject.audio.Play();
+            }
         }
         
     }

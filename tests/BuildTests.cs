@@ -107,6 +107,13 @@ public class BuildTests
 		Assert.Single(Bridge.constraints);
 		Assert.Equal(96, Bridge.cost);
 		Assert.Equal(5, Bridge.particlePoints.Count);
+		// A double tap while a box holds the input is forgotten when the box closes.
+		MsgBox box = MsgBox.DisplayMsgBox("Stars", new List<string>(), new List<TouchEventHandler>(), 3);
+		Game.Do("wait 0.3");
+		Game.Do(DoubleTap(272, 64));
+		box.Hide();
+		Game.Do("wait 0.1");
+		Assert.Single(Bridge.constraints);
 	}
 
 	[Fact]

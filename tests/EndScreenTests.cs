@@ -149,6 +149,10 @@ public class EndScreenTests
 		Assert.Equal(1, PlayerPrefsMD5.GetInt("GameRated"));
 		Assert.True(Game.Find("RateThisApp/ver1").activeSelf);
 		Assert.True(Game.Logged("[PluginManager] DisplayAppInStore"));
+		EndScreen(true);
+		Game.Do("tap RateThisApp");
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("GameRated"));
+		Assert.True(Game.Logged("[PluginManager] DisplayAppInStore"));
 		EndScreen(true, "param RTA_BUTTON_DISABLE TRUE", "load Forest1");
 		Assert.False(Game.Find("RateThisApp").activeSelf);
 	}

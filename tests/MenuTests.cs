@@ -122,5 +122,7 @@ public class MenuTests
 		Assert.True(Game.Find("rateButton_v2").activeSelf);
 		Assert.True(Game.Logged("[PluginManager] DisplayAppInStore"));
 		Assert.True(Game.Logged("[PluginManager] ShowMoreGames"));
+		Game.Start("menu", "param rateMe_hint_hintAmount x", "wait 1.5", "tap rateButton_v1", "popup LATER", "tap rateButton_v1");
+		Assert.Equal(1, PlayerPrefsMD5.GetInt("GameRated"));
 	}
 }

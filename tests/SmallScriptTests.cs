@@ -21,6 +21,10 @@ public class SmallScriptTests
 		Assert.Equal(0, inside);
 		Game.Do("touch 10 10 20 20", "down " + At(store), "up " + At(store), "touchend");
 		Assert.Equal(0, inside);
+		// A release on another layer ends the press: a later release on the button is no tap.
+		Game.Find("world1").layer = 0;
+		Game.Do("down " + At(store), "up " + At(Game.Find("world1")), "down " + At(Game.Find("world1")), "up " + At(store));
+		Assert.Equal(0, inside);
 		store.layer = 0;
 		Game.Do("tap storeButton");
 		Assert.Equal(0, inside);
@@ -46,8 +50,15 @@ public class SmallScriptTests
 		Assert.Equal(new[] { "B" }, chosen);
 		Assert.True(box == null);
 		Assert.Equal(-50, stars.transform.position.z);
+		MsgBox.DisplayMsgBox("Over", new List<string>(), new List<TouchEventHandler>(), 1).Hide();
+		Assert.Equal(-50, stars.transform.position.z);
 		Game.Do("screen 2048 1536 264");
 		Assert.Equal(new Vector3(0.7f, 0.7f, 0.7f), MsgBox.DisplayMsgBox("Big", new List<string>(), new List<TouchEventHandler>(), null).transform.localScale);
+		Game.Start("Forest1");
+		box = MsgBox.DisplayMsgBox("Level", new List<string> { "OK" }, new List<TouchEventHandler> { go => chosen.Add("OK") }, Game.Find("GUICamera").GetComponent<Camera>());
+		Assert.False(EngineUserInteraction.isBuildingAndDestroyingAllowed);
+		Game.Do("down " + At(box.buttons[0].gameObject), "up " + At(box.buttons[0].gameObject));
+		Assert.True(EngineUserInteraction.isBuildingAndDestroyingAllowed);
 	}
 
 	[Fact]
@@ -78,6 +89,8 @@ public class SmallScriptTests
 		Assert.Single(EngineHost.Objects(), g => g.GetComponent<Music>() != null);
 		Assert.Equal("menu", music.clip.name);
 		Game.Do("wait 1.2", "tap optionsButton", "wait 0.6", "tap musicButton");
+		Assert.False(music.isPlaying);
+		Game.Do("load Forest1");
 		Assert.False(music.isPlaying);
 		Game.Do("load menu", "wait 1.2");
 		Assert.False(music.isPlaying);
@@ -157,6 +170,7 @@ public class SmallScriptTests
 	{
 		Game.Start("Forest1", "wait 0.6");
 		Assert.Equal("60.00 FPS", Game.Find("HUDFPS").GetComponent<GUIText>().text);
+		Assert.Equal(Color.green, Game.Find("HUDFPS").GetComponent<GUIText>().material.color);
 		HUDFPS bare = new GameObject("bare").AddComponent<HUDFPS>();
 		Game.Do("wait 0.05");
 		Assert.False(bare.enabled);
