@@ -65,7 +65,7 @@ public class AdjustSize : MonoBehaviour {
 		float physicalSize = width / dpi * 2.54f;
 		
 		// Wider than 10 cm counts as big.
-		bool bigScreen = physicalSize > 10 ? true : false;
+		bool bigScreen = physicalSize > 10;
 		
 		// if screen is small, then smallScreenScale var should be specified
 		if (!bigScreen && smallScreenScale == 0) {
@@ -80,7 +80,7 @@ public class AdjustSize : MonoBehaviour {
 			// Z scale is always set to 1.
 			transform.localScale = new Vector3(bigScreenScale,bigScreenScale,1f);
 		} else {
-			transform.localScale = new Vector3(smallScreenScale,smallScreenScale,1f);;
+			transform.localScale = new Vector3(smallScreenScale,smallScreenScale,1f);
 		}
 	}
 }

@@ -384,7 +384,7 @@ public class EngineUserInteraction: MonoBehaviour
                             ParticlePoint pp1 = ppWhenTouchBegan;
                             MaterialConfiguration config = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType);
                             // A beam is a rope only when both joints sit at y = 128.
-                            bool isRope = (pp1.vOriginalPos.y == 128 && pp2.vOriginalPos.y == 128) ? true : false;
+                            bool isRope = pp1.vOriginalPos.y == 128 && pp2.vOriginalPos.y == 128;
                             bridge.AddConstraint(pp1, pp2, config, isRope);
                             // Every change is saved so Undo and StopSimulation restore the latest
                             // state.
@@ -405,7 +405,7 @@ public class EngineUserInteraction: MonoBehaviour
                         Debug.Log("no hit in pp - we create a new one");
                         ParticlePoint pp23 = bridge.AddParticlePoint(getNormalizedOnGridLocation(TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
                         MaterialConfiguration config = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType);
-                        bool isRope = (ppWhenTouchBegan.vOriginalPos.y == 128 && pp23.vOriginalPos.y == 128) ? true : false;
+                        bool isRope = ppWhenTouchBegan.vOriginalPos.y == 128 && pp23.vOriginalPos.y == 128;
                         bridge.AddConstraint(ppWhenTouchBegan, pp23, config, isRope);
                         Refs.History.SaveBridge();
 

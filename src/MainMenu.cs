@@ -269,7 +269,7 @@ public class MainMenu : MonoBehaviour {
             PluginManager.ShowMoreGames();
 
         };
-        PluginManagerFacade.Instance.PluginManagerIsReadyEvent += PluginManagerReadyEventHandlerOnStart; ;
+        PluginManagerFacade.Instance.PluginManagerIsReadyEvent += PluginManagerReadyEventHandlerOnStart;
 
         // First run ever (the stored key reads 0) seeds the grid state setting once.
         if ( PlayerPrefsMD5.GetInt( "firstLaunch" ) == 0 ) {

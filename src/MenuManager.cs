@@ -133,7 +133,7 @@ public class MenuManager : MonoBehaviour
             var dpi = Screen.dpi;
             float width = Screen.width;
             float widthInCM = (width / dpi) * 2.54f;
-            bool fonsAdsCanBeShown = widthInCM > 10 ? true : false;
+            bool fonsAdsCanBeShown = widthInCM > 10;
             if (!fonsAdsCanBeShown)
             {
                 PluginManagerFacade.Instance.HideBannerFacade();

@@ -103,7 +103,7 @@ public class MenuSlide : MonoBehaviour {
                     ScrollLeft();
                     Invoke( "afterScrolling", 2 );
 
-                } else if ( amountScrolled < -1 * (worldWidth * 0.7f)  && true && leftArrowBS.gameObject.active && !isScrolling) {
+                } else if ( amountScrolled < -1 * (worldWidth * 0.7f)  && leftArrowBS.gameObject.active && !isScrolling) {
                     wasScrolled = true;
                     ScrollRight();
                     Invoke( "afterScrolling", 2 );
