@@ -117,7 +117,7 @@ public class EndGameGUI : MonoBehaviour {
 	void Awake () {
 		// Needs an object named "Main Camera" holding EngineUserInteraction; Find returns null if
 		// it is absent and later blockCamera calls would throw.
-		this.engineUserInteraction = GameObject.Find("Main Camera").GetComponent<EngineUserInteraction>() as EngineUserInteraction;
+		this.engineUserInteraction = GameObject.Find("Main Camera").GetComponent<EngineUserInteraction>();
 	}
 
 	/// <summary>
@@ -595,7 +595,7 @@ public class EndGameGUI : MonoBehaviour {
 					iconsContainerControllerRight.transform.parent.gameObject.SetActive(false);
 					iconsContainerControllerUp.transform.parent.gameObject.SetActive(false);
 				} else {
-					float screenAspect = (float)Screen.width / (float)Screen.height;
+					float screenAspect = (float)Screen.width / Screen.height;
 					// Screens wider than 1.6:1, such as 16:9 (1.78), use the side icon columns;
 					// narrower ones use the top row.
 					if(screenAspect > 1.6f){
@@ -849,7 +849,7 @@ public class EndGameGUI : MonoBehaviour {
 					}
 				}
 				
-				float screenAspect = (float)Screen.width / (float)Screen.height;
+				float screenAspect = (float)Screen.width / Screen.height;
 				if(screenAspect > 1.6f){
 					this.iconsContainerControllerUp.gameObject.transform.parent.gameObject.SetActive(false);
 					this.iconsContainerControllerLeft.gameObject.transform.parent.gameObject.SetActive(true);
@@ -952,7 +952,7 @@ public class EndGameGUI : MonoBehaviour {
 	}
 
 	public void showIcons(){
-		float screenAspect = (float)Screen.width / (float)Screen.height;
+		float screenAspect = (float)Screen.width / Screen.height;
 		if(screenAspect > 1.6f){
 			this.iconsContainerControllerLeft.ShowIcons(0.25f);
 			this.iconsContainerControllerRight.ShowIcons(0.25f);

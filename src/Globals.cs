@@ -53,7 +53,7 @@ public class Globals: MonoBehaviour
 		basePoint=basePointLocal;
 		
 					
-		ropeColorMaterial=(Resources.Load("Materials/ropeColorMaterial") as Material);
+		ropeColorMaterial=Resources.Load("Materials/ropeColorMaterial") as Material;
 		
 		int counter;
 		int colorScale = 128; 
@@ -62,12 +62,12 @@ public class Globals: MonoBehaviour
 		
 		for (counter=0;counter<colorScale;counter++)
 		{
-			constraintMaterials[counter]=(UnityEngine.Object.Instantiate((colorMaterial)) as Material);
-			ropeConstraintMaterials[counter]=(UnityEngine.Object.Instantiate((ropeColorMaterial)) as Material);
+			constraintMaterials[counter]=UnityEngine.Object.Instantiate(colorMaterial) as Material;
+			ropeConstraintMaterials[counter]=UnityEngine.Object.Instantiate(ropeColorMaterial) as Material;
 			
 			// Red rises as counter / 64 and green falls as 2 - counter / 64: index 0 is (0, 2), 64
 			// is (1, 1), 127 is about (1.98, 0.02).
-			Color tempC = new Color(   ((float)counter)*2/(float)colorScale,2-((float)counter)*2/((float)colorScale),0,1);
+			Color tempC = new Color(counter*2f/colorScale,2-counter*2f/colorScale,0,1);
 			
 			constraintMaterials[counter].color=tempC;
 			ropeConstraintMaterials[counter].color = tempC;
@@ -75,7 +75,7 @@ public class Globals: MonoBehaviour
 		
 		// Index 128 gets a fixed brown colour in the regular array only; the rope array leaves
 		// that slot unset.
-		constraintMaterials[colorScale]=(UnityEngine.Object.Instantiate((colorMaterial)) as Material);
+		constraintMaterials[colorScale]=UnityEngine.Object.Instantiate(colorMaterial) as Material;
 		constraintMaterials[colorScale].color=new Color(0.403f, 0.176f, 0);
 	}
 	

@@ -38,16 +38,16 @@ public class UnderConstructionSpritesManager : MonoBehaviour
     {
         if (!isInitialized)
         {
-            rope = Instantiate(Resources.Load("UnderConstructionBridgeParts/Rope") as GameObject) as GameObject;
-            road = Instantiate(Resources.Load("UnderConstructionBridgeParts/Road") as GameObject) as GameObject;
-            twoGriders = Instantiate(Resources.Load("UnderConstructionBridgeParts/TwoGriders") as GameObject) as GameObject;
-            eggTimerShape = Instantiate(Resources.Load("UnderConstructionBridgeParts/EggTimerShape") as GameObject) as GameObject;
+            rope = Instantiate(Resources.Load("UnderConstructionBridgeParts/Rope")) as GameObject;
+            road = Instantiate(Resources.Load("UnderConstructionBridgeParts/Road")) as GameObject;
+            twoGriders = Instantiate(Resources.Load("UnderConstructionBridgeParts/TwoGriders")) as GameObject;
+            eggTimerShape = Instantiate(Resources.Load("UnderConstructionBridgeParts/EggTimerShape")) as GameObject;
 
-            roadIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/RoadIron") as GameObject) as GameObject;
-            twoGridersIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/TwoGridersIron") as GameObject) as GameObject;
-            eggTimerShapeIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/EggTimerShapeIron") as GameObject) as GameObject;
+            roadIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/RoadIron")) as GameObject;
+            twoGridersIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/TwoGridersIron")) as GameObject;
+            eggTimerShapeIron = Instantiate(Resources.Load("UnderConstructionBridgeParts/EggTimerShapeIron")) as GameObject;
 
-            ParticlePoint = Instantiate(Resources.Load("UnderConstructionBridgeParts/ParticlePoint") as GameObject) as GameObject;
+            ParticlePoint = Instantiate(Resources.Load("UnderConstructionBridgeParts/ParticlePoint")) as GameObject;
             ParticlePoint.SetActiveRecursively(false);
             // Constraint must never be null, because SetConstraintSpriteType deactivates the old
             // one before swapping.
