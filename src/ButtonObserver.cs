@@ -42,21 +42,19 @@ public class ButtonObserver : MonoBehaviour {
 				
 				// Picks the hit whose collider object has the smallest world z, not the smallest
 				// hit distance; on a tie the earlier hit stays.
-				RaycastHit closestPoint = hits[0];
+				RaycastHit closestHit = hits[0];
 				foreach(RaycastHit hit in hits) {
-					if(hit.collider.transform.position.z < closestPoint.collider.transform.position.z)
-						closestPoint = hit;
+					if(hit.collider.transform.position.z < closestHit.collider.transform.position.z)
+						closestHit = hit;
 				}
 				
-				RaycastHit hit2;
-				hit2 = closestPoint;
 				
 				
 					// Compares against a single layer index, not a layer mask.
-					if(hit2.collider.gameObject.layer == allowedLayer) {
+					if(closestHit.collider.gameObject.layer == allowedLayer) {
 						if(mouseDown) {
-							objectTappedOnMouseDown = hit2.collider.gameObject;
-							ButtonScript bs = hit2.collider.GetComponent<ButtonScript>();
+							objectTappedOnMouseDown = closestHit.collider.gameObject;
+							ButtonScript bs = closestHit.collider.GetComponent<ButtonScript>();
 							if(bs != null) {
 								bs.OnTouchDown();
 							}
@@ -64,8 +62,8 @@ public class ButtonObserver : MonoBehaviour {
 						if(mouseUp) {
 							// The release counts as inside only when it lands on the same object
 							// that was pressed.
-							if(objectTappedOnMouseDown != null && objectTappedOnMouseDown == hit2.collider.gameObject) {
-								ButtonScript bs = hit2.collider.GetComponent<ButtonScript>();
+							if(objectTappedOnMouseDown != null && objectTappedOnMouseDown == closestHit.collider.gameObject) {
+								ButtonScript bs = closestHit.collider.GetComponent<ButtonScript>();
 								if(bs != null) {
 									bs.OnTouchUpInside();
 								}

@@ -335,9 +335,6 @@ public class EngineUserInteraction: MonoBehaviour
 					underConstructionPP.SetActive(true);
 					
 					ppWhenTouchBegan=particlePointClick;
-					Vector2 ppToMakeConstr = ppWhenTouchBegan.vOriginalPos;
-					
-					Vector2 touchLocationMapped = getNormalizedOnGridLocation(TouchLocationOnBridgePlane(Input.mousePosition));
 					
                     zoomCameraFrame.SetActiveRecursively(true);
                     
@@ -463,8 +460,6 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
                 {
                     if (!moved)
                     {
-                        Vector2 ppToMakeConstr = ppWhenTouchBegan.vOriginalPos;
-                        Vector2 touchLocationMapped = getNormalizedOnGridLocation(TouchLocationOnBridgePlane(Input.mousePosition));
                         // The drag counts as started after the pointer travels more than 5 pixels
                         // from the press point.
                         if (Vector2.Distance(beginTouchDownPos,Input.mousePosition)>5)
@@ -633,7 +628,6 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
     /// </summary>
     Vector2 TouchLocationOnBridgePlane(Vector2 onScreenTouchPos)
     {
-        float screenDiv = Screen.dpi;
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(onScreenTouchPos.x,onScreenTouchPos.y));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, float.MaxValue, 1<<30))
@@ -662,9 +656,7 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
         newLocation.x = tLoc.x - dist.x / modificator;
         newLocation.y = tLoc.y - dist.y / modificator;
 
-        float maxDist = 128;
-
-        maxDist = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType).maxLength;
+        float maxDist = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType).maxLength;
 
         // Pulls the point back along the same direction to the active material's maxLength, e.g.
         // 200 units away with maxLength 128 ends 128 away.

@@ -65,8 +65,6 @@ public class MenuManager : MonoBehaviour
 
         worldMenuScreen = mainMenu.gameObject.transform.FindChild("WorldMenu").GetComponent<ChooseWorldMenu>();
 
-        // Named mouse position but built from screen origin; the result is not used.
-        Vector3 mousePosNearClipPlane = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
         OnScreenPos = GameObject.Find("OnScreenPosition").transform.position;
         OffScreenPos = GameObject.Find("OffScreenPosition").transform.position;
         levelSelectMenu.worldMenu = worldMenuScreen;
