@@ -480,17 +480,17 @@ public class EndGameGUI : MonoBehaviour {
 
 	private void showSecondStar(){
 		sstar2.gameObject.SetActive(true);
-		Vector3 sstar1ScaleFrom = sstar2.transform.localScale;
-		Vector3 sstar1ScaleStart = new Vector3(sstar1ScaleFrom.x + sstar1ScaleFrom.x * 0.5f, sstar1ScaleFrom.y + sstar1ScaleFrom.y * 0.5f,sstar1ScaleFrom.z);
-		iTween.ScaleFrom(sstar2, sstar1ScaleStart,1f);
+		Vector3 sstar2ScaleFrom = sstar2.transform.localScale;
+		Vector3 sstar2ScaleStart = new Vector3(sstar2ScaleFrom.x + sstar2ScaleFrom.x * 0.5f, sstar2ScaleFrom.y + sstar2ScaleFrom.y * 0.5f,sstar2ScaleFrom.z);
+		iTween.ScaleFrom(sstar2, sstar2ScaleStart,1f);
 		
 	}
 
 	private void showThirdStar(){
 		sstar3.gameObject.SetActive(true);
-		Vector3 sstar1ScaleFrom = sstar3.transform.localScale;
-		Vector3 sstar1ScaleStart = new Vector3(sstar1ScaleFrom.x + sstar1ScaleFrom.x * 0.5f, sstar1ScaleFrom.y + sstar1ScaleFrom.y * 0.5f,sstar1ScaleFrom.z);
-		iTween.ScaleFrom(sstar3, sstar1ScaleStart,1f);
+		Vector3 sstar3ScaleFrom = sstar3.transform.localScale;
+		Vector3 sstar3ScaleStart = new Vector3(sstar3ScaleFrom.x + sstar3ScaleFrom.x * 0.5f, sstar3ScaleFrom.y + sstar3ScaleFrom.y * 0.5f,sstar3ScaleFrom.z);
+		iTween.ScaleFrom(sstar3, sstar3ScaleStart,1f);
 	}
 
 	/// <summary>

@@ -69,7 +69,7 @@ public class EngineUserInteraction: MonoBehaviour
 	private bool isMoving;
 	private Vector3 posWhenMovingStarted;
 	private Vector3 cameraPosWhenMovingStarted;
-	private float orthoSizeWhenMultiTouchStarted;
+	private float cameraZWhenMultiTouchStarted;
 	private float fingerDistanceWhenMultiTouchStarted;
 	private float touchTime;
 	private bool timerCounting;
@@ -315,7 +315,7 @@ public class EngineUserInteraction: MonoBehaviour
 				
 				
 				ParticlePoint particlePointClick=null;
-				List<Constraint> constraintListCLick=null;
+				List<Constraint> constraintListClick=null;
 				Vector2 loc = TouchLocationOnBridgePlane(Input.mousePosition);	
 				if (isBuildingModeActive)
 				{
@@ -325,7 +325,7 @@ public class EngineUserInteraction: MonoBehaviour
 				}
 				else
 				{
-					constraintListCLick = bridge.GetConstraintsInRange(loc,10);
+					constraintListClick = bridge.GetConstraintsInRange(loc,10);
 				}
 				
 				if (particlePointClick!=null&&isBuildingAndDestroyingAllowed)
@@ -339,7 +339,7 @@ public class EngineUserInteraction: MonoBehaviour
                     zoomCameraFrame.SetActiveRecursively(true);
                     
 				}
-				else if (constraintListCLick!=null&&constraintListCLick.Count>0&&isBuildingAndDestroyingAllowed)
+				else if (constraintListClick!=null&&constraintListClick.Count>0&&isBuildingAndDestroyingAllowed)
 				{
 				}
 				else
@@ -380,9 +380,9 @@ public class EngineUserInteraction: MonoBehaviour
                             ParticlePoint pp2 = particlePointTouched;
                             ParticlePoint pp1 = ppWhenTouchBegan;
                             MaterialConfiguration config = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType);
-                            // A beam is a rope only when both joints sit at y = 128.
-                            bool isRope = pp1.vOriginalPos.y == 128 && pp2.vOriginalPos.y == 128;
-                            bridge.AddConstraint(pp1, pp2, config, isRope);
+                            // A beam is a road only when both joints sit at y = 128.
+                            bool isRoad = pp1.vOriginalPos.y == 128 && pp2.vOriginalPos.y == 128;
+                            bridge.AddConstraint(pp1, pp2, config, isRoad);
                             // Every change is saved so Undo and StopSimulation restore the latest
                             // state.
                             Refs.History.SaveBridge();
@@ -400,10 +400,10 @@ public class EngineUserInteraction: MonoBehaviour
                     {
                         Debug.Log("cost: "+ucsm.Cost);
                         Debug.Log("no hit in pp - we create a new one");
-                        ParticlePoint pp23 = bridge.AddParticlePoint(getNormalizedOnGridLocation(TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
+                        ParticlePoint newParticlePoint = bridge.AddParticlePoint(getNormalizedOnGridLocation(TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
                         MaterialConfiguration config = Refs.MaterialsConfiguration.Config(Refs.GameplayGUI.activeConstrainType);
-                        bool isRope = ppWhenTouchBegan.vOriginalPos.y == 128 && pp23.vOriginalPos.y == 128;
-                        bridge.AddConstraint(ppWhenTouchBegan, pp23, config, isRope);
+                        bool isRoad = ppWhenTouchBegan.vOriginalPos.y == 128 && newParticlePoint.vOriginalPos.y == 128;
+                        bridge.AddConstraint(ppWhenTouchBegan, newParticlePoint, config, isRoad);
                         Refs.History.SaveBridge();
 
                         
@@ -526,7 +526,7 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
 				
 				// The camera z is stored here and used as the pinch base, not an orthographic
 				// size.
-				orthoSizeWhenMultiTouchStarted=Camera.mainCamera.transform.position.z;
+				cameraZWhenMultiTouchStarted=Camera.mainCamera.transform.position.z;
 				fingerDistanceWhenMultiTouchStarted=(Input.touches[0].position-Input.touches[1].position).magnitude;
 				
 			}else
@@ -542,7 +542,7 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
 				Vector3 cameraPos = Camera.mainCamera.transform.position;
 				// Pinch maps pixel change 1:1 to z: spreading fingers from 200 to 300 pixels
 				// raises z by 100.
-				cameraPos.z=(orthoSizeWhenMultiTouchStarted-((fingerDistanceWhenMultiTouchStarted-(Input.touches[0].position-Input.touches[1].position).magnitude)/1));
+				cameraPos.z=(cameraZWhenMultiTouchStarted-((fingerDistanceWhenMultiTouchStarted-(Input.touches[0].position-Input.touches[1].position).magnitude)/1));
 				Camera.mainCamera.transform.position = cameraPos;
 			}
 		}
@@ -557,13 +557,13 @@ TouchLocationOnBridgePlane(getButtonNormalizedPosition())));
             {
 
                 float deleteRadius;
-                float screeenDiv = Screen.dpi;
+                float dpi = Screen.dpi;
                 float currentScreenWidth = Screen.width;
                 // Screen width is converted with 2.54 and split into 0.5-unit divisions to scale
                 // the delete radius to the physical screen.
-                float screenWidthInInches = currentScreenWidth / screeenDiv * 2.54f;
+                float screenWidthInCM = currentScreenWidth / dpi * 2.54f;
                 float oneCMDiv = 0.5f;
-                float screenDiv = screenWidthInInches / oneCMDiv;
+                float screenDiv = screenWidthInCM / oneCMDiv;
                 Debug.Log("screenDiv: " + screenDiv);
 
 

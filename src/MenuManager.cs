@@ -131,8 +131,8 @@ public class MenuManager : MonoBehaviour
             var dpi = Screen.dpi;
             float width = Screen.width;
             float widthInCM = (width / dpi) * 2.54f;
-            bool fonsAdsCanBeShown = widthInCM > 10;
-            if (!fonsAdsCanBeShown)
+            bool bannerCanBeShown = widthInCM > 10;
+            if (!bannerCanBeShown)
             {
                 PluginManagerFacade.Instance.HideBannerFacade();
             }

@@ -112,8 +112,8 @@ public class MenuSlide : MonoBehaviour {
 
                 // Elapsed time is in DateTime ticks (100 ns); speed is the distance per tick
                 // scaled by 20000, and a speed above 3 counts as a flick.
-                long ms = DateTime.Now.Ticks - lastTouchTicks;
-                float speed = diff * 20000 / ms;
+                long elapsedTicks = DateTime.Now.Ticks - lastTouchTicks;
+                float speed = diff * 20000 / elapsedTicks;
                 float minSpeed = 3;
                 if ( speed > minSpeed && rightArrowBS.gameObject.active && !isScrolling) {
                     wasScrolled = true;
